@@ -56,15 +56,15 @@ namespace MinoTia.EVS.CTSService
                 for (i = 0; i < ds.MAPS.Count; i++)
                 {
                     DSSupportedMapsFiltr.MAPSRow map = ds.MAPS[i];
-                    CodeMap CM_ici = CM[i] = new CodeMap();
-                    CM_ici.map_name = map.MAP_NAME;
-                    CM_ici.mapDescription = map.MAP_DESCRIPTION;
-                    CM_ici.fromCodeSystem_id = map.FROM_CODE_SYSTEM_ID;
-                    CM_ici.fromCodeSystem_name = map.FROM_CODE_SYSTEM_NAME;
-                    CM_ici.fromCodeSystem_version = map.FROM_CODE_SYSTEM_VERSION;
-                    CM_ici.toCodeSystem_id = map.TO_CODE_SYSTEM_ID;
-                    CM_ici.toCodeSystem_name = map.TO_CODE_SYSTEM_NAME;
-                    CM_ici.toCodeSystem_version = map.TO_CODE_SYSTEM_VERSION;
+                    CodeMap codeMap = CM[i] = new CodeMap();
+                    codeMap.map_name = map.MAP_NAME;
+                    codeMap.mapDescription = map.MAP_DESCRIPTION;
+                    codeMap.fromCodeSystem_id = map.FROM_CODE_SYSTEM_ID;
+                    codeMap.fromCodeSystem_name = map.FROM_CODE_SYSTEM_NAME;
+                    codeMap.fromCodeSystem_version = map.FROM_CODE_SYSTEM_VERSION;
+                    codeMap.toCodeSystem_id = map.TO_CODE_SYSTEM_ID;
+                    codeMap.toCodeSystem_name = map.TO_CODE_SYSTEM_NAME;
+                    codeMap.toCodeSystem_version = map.TO_CODE_SYSTEM_VERSION;
                 }
                 return CM;
             }
