@@ -89,31 +89,31 @@ namespace MinoTia.EVS.CTSService
                 }
                 DSMapConceptCodePar ds = new DSMapConceptCodePar();
                 ds.PARAMETER.AddPARAMETERRow(fromConcept_id.CodeSystem_id, fromConcept_id.Concept_code, toCodeSystem_id, map_name, null);
-                DSMapConceptCode types = CodingSystemsDAL.GetData<DSMapConceptCode, DSMapConceptCodePar>(ds);
-                if (types.ERROR.Count > 0)
+                DSMapConceptCode result = CodingSystemsDAL.GetData<DSMapConceptCode, DSMapConceptCodePar>(ds);
+                if (result.ERROR.Count > 0)
                 {
-                    switch (types.ERROR[0].ERROR_CODE)
+                    switch (result.ERROR[0].ERROR_CODE)
                     {
                         case -1:
                             throw new FaultException<UnexpectedError>(new UnexpectedError("null parameters"));
                         case 1:
-                            throw new FaultException<UnknownCodeSystem>(new UnknownCodeSystem(types.ERROR[0].DETAIL));
+                            throw new FaultException<UnknownCodeSystem>(new UnknownCodeSystem(result.ERROR[0].DETAIL));
                         case 2:
                             throw new FaultException<UnknownConceptCode>(new UnknownConceptCode(fromConcept_id.Concept_code));
                         case 3:
                             throw new FaultException<UnknownMapName>(new UnknownMapName(map_name));
                         case 4:
                             var entries = new ListOfString();
-                            DSMapConceptCode.DETAILSRow[] detailRows = types.ERROR[0].GetDETAILSRows();
+                            DSMapConceptCode.DETAILSRow[] detailRows = result.ERROR[0].GetDETAILSRows();
                             foreach (DSMapConceptCode.DETAILSRow detailRow in detailRows)
                             {
                                 entries.Add(detailRow.DETAIL);
                             }
                             throw new FaultException<AmbiguousMapRequest>(new AmbiguousMapRequest(entries));
                         case 5:
-                            throw new FaultException<MapNameSourceMismatch>(new MapNameSourceMismatch(fromConcept_id.CodeSystem_id, types.ERROR[0].DETAIL));
+                            throw new FaultException<MapNameSourceMismatch>(new MapNameSourceMismatch(fromConcept_id.CodeSystem_id, result.ERROR[0].DETAIL));
                         case 6:
-                            throw new FaultException<MapNameTargetMismatch>(new MapNameTargetMismatch(toCodeSystem_id, types.ERROR[0].DETAIL));
+                            throw new FaultException<MapNameTargetMismatch>(new MapNameTargetMismatch(toCodeSystem_id, result.ERROR[0].DETAIL));
                         case 7:
                             throw new FaultException<UnableToMap>(new UnableToMap());
                         case 8:
@@ -124,7 +124,7 @@ namespace MinoTia.EVS.CTSService
                             MappedConceptCode mappedConceptCode = new MappedConceptCode();
                             try
                             {
-                                mappedConceptCode.mappedConcept_id = new ConceptId(types.MAPPED_CONCEPT[0].CODE_SYSTEM_ID, types.MAPPED_CONCEPT[0].CONCEPT_CODE);
+                                mappedConceptCode.mappedConcept_id = new ConceptId(result.MAPPED_CONCEPT[0].CODE_SYSTEM_ID, result.MAPPED_CONCEPT[0].CONCEPT_CODE);
                             }
                             catch
                             {
