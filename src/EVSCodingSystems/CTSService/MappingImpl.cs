@@ -104,8 +104,7 @@ namespace MinoTia.EVS.CTSService
                             throw new FaultException<UnknownMapName>(new UnknownMapName(map_name));
                         case 4:
                             var entries = new ListOfString();
-                            DSMapConceptCode.DETAILSRow[] detailRows = result.ERROR[0].GetDETAILSRows();
-                            foreach (DSMapConceptCode.DETAILSRow detailRow in detailRows)
+                            foreach (DSMapConceptCode.DETAILSRow detailRow in result.ERROR[0].GetDETAILSRows())
                             {
                                 entries.Add(detailRow.DETAIL);
                             }
